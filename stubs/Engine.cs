@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Input.NextFrame();
-            List<MonoBehaviour> live = scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            MonoBehaviour[] live = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (MonoBehaviour b in live.Where(b => !b.awoken))
             {
                 b.awoken = true;

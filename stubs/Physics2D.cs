@@ -92,7 +92,7 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider2D> all = Colliders(-1);
-            foreach (Rigidbody2D body in Engine.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b).ToList())
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 Transform t = body.transform;
                 body.velocity += new Vector2(0, -9.81f * body.gravityScale * Time.deltaTime);
