@@ -31,11 +31,7 @@ namespace UnityEngine
             Input.NextFrame();
             MonoBehaviour[] live = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (MonoBehaviour b in live.Where(b => !b.awoken))
-            {
-                b.awoken = true;
-                Call(b, "Awake");
-                Call(b, "OnEnable");
-            }
+                Wake(b);
             foreach (MonoBehaviour b in live.Where(b => !b.started && b.gameObject.activeInHierarchy))
             {
                 b.started = true;
@@ -45,15 +41,28 @@ namespace UnityEngine
             Physics2D.Step();
             Send("Update");
             foreach (Routine r in routines.ToList())
-                if (r.frame < Time.frameCount && Time.time >= r.wake - 1e-4f && routines.Remove(r) && r.owner)
+                if (r.frame < Time.frameCount && Due(r.wake) && routines.Remove(r) && r.owner)
                     Run(r);
             Send("LateUpdate");
-            foreach (var due in destroys.Where(d => d.Value <= Time.time + 1e-4f).ToList())
+            foreach (var due in destroys.Where(d => Due(d.Value)).ToList())
             {
                 destroys.Remove(due.Key);
                 Remove(due.Key);
             }
             SceneManagement.SceneManager.Apply();
+        }
+
+        static bool Due(float at) => Time.time >= at - 1e-4f;
+
+        /// <summary>Awake the first time only, then OnEnable.</summary>
+        static void Wake(MonoBehaviour b)
+        {
+            if (!b.awoken)
+            {
+                b.awoken = true;
+                Call(b, "Awake");
+            }
+            Call(b, "OnEnable");
         }
 
         static void Send(string message)
@@ -90,12 +99,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList())
             {
                 if (on)
-                {
-                    if (!b.awoken)
-                        Call(b, "Awake");
-                    b.awoken = true;
-                    Call(b, "OnEnable");
-                }
+                    Wake(b);
                 else if (b.awoken)
                 {
                     Call(b, "OnDisable");
