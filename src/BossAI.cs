@@ -62,6 +62,10 @@ public class BossAI : MonoBehaviour
             // Looked up again whenever the reference is missing or the player object was
             // destroyed.
             player = FindObjectOfType<PlayerTest>();
+            if (!player)
+            {
+                return;
+            }
         }
 
         direction = player.transform.position.x > transform.position.x ? 1 : -1; //shorthand if

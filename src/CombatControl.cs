@@ -64,6 +64,11 @@ public class CombatControl : MonoBehaviour
 
             }
         }
+        // A release during the cooldown fires nothing but still ends the charge.
+        else if (Input.GetKeyUp(chargeForce))
+        {
+            forceC = 0;
+        }
     }
 
     void meleeAttack()

@@ -148,7 +148,7 @@ public class TextBehavior : MonoBehaviour
                         k += message[i].ToString();
                     }
                 }
-                else if (message[i + 1] == '<' && i + 2 < message.Length && message[i + 2] == '/')
+                if (i + 2 < message.Length && message[i + 1] == '<' && message[i + 2] == '/')
                 {
                     bool value = true;
                     while (value)
