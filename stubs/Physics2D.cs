@@ -44,8 +44,7 @@ namespace UnityEngine
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         static List<Collider2D> Colliders(int mask) =>
-            Engine.scene.Where(g => g.activeInHierarchy && (mask & 1 << g.layer) != 0)
-                .SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
+            Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (mask & 1 << c.gameObject.layer) != 0).ToList();
 
         /// <summary>The nearest hit; a ray that starts inside a box hits it where it starts.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
