@@ -70,7 +70,7 @@ public class BossAI : MonoBehaviour
 
         direction = player.transform.position.x > transform.position.x ? 1 : -1; //shorthand if
 
-        //vÃ©rifier dans quelle direction le joueur se trouve 
+        //vérifier dans quelle direction le joueur se trouve 
         //et orienter le boss
         if (direction == 1)
         {
