@@ -96,13 +96,13 @@ public class CombatControl : MonoBehaviour
 
         Transform g = Instantiate(bulletTrailN, attackPoint.position, attackPoint.rotation);
         // Copies this object's scale so a mirrored character fires a mirrored trail.
-        g.localScale = this.gameObject.transform.localScale;
+        g.localScale = transform.localScale;
     }
 
     IEnumerator Effect2(float time)
     {
         yield return new WaitForSeconds(time);
         Transform g = Instantiate(forceCTrail, attackPoint.position, attackPoint.rotation);
-        g.localScale = this.gameObject.transform.localScale;
+        g.localScale = transform.localScale;
     }
 }

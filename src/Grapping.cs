@@ -56,7 +56,7 @@ public class Grapping : MonoBehaviour
                 joint.enabled = true;
                 joint.connectedBody = hit.collider.gameObject.GetComponent<Rigidbody2D>();
                 // connectedAnchor is the hit point's offset from the hit body's position.
-                joint.connectedAnchor = (Vector2)hit.point - new Vector2(hit.collider.transform.position.x, hit.collider.transform.position.y);
+                joint.connectedAnchor = hit.point - new Vector2(hit.collider.transform.position.x, hit.collider.transform.position.y);
                 joint.distance = Vector2.Distance(transform.position, hit.point);
                 line.enabled = true;
                 line.SetPosition(0, transform.position);

@@ -42,7 +42,7 @@ public class MainControl : MonoBehaviour
 		m_body2d = GetComponent<Rigidbody2D>();
 		m_groundSensor = transform.Find("GroundSensor").GetComponent<GroundSensor>();
         collision = GetComponent<Collision>();
-		charScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
+		charScale = transform.localScale;
 
 	}
 
@@ -171,7 +171,7 @@ public class MainControl : MonoBehaviour
 	{
 		if (inputX > 0)
 		{
-			transform.localScale = new Vector3(charScale.x,charScale.y,charScale.z);
+			transform.localScale = charScale;
 		}
 		else if (inputX < 0)
 		{
