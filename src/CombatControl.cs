@@ -94,15 +94,15 @@ public class CombatControl : MonoBehaviour
         // The trail appears time seconds after the call, at attackPoint's position at that moment.
         yield return new WaitForSeconds(time);
 
-        Transform g = Instantiate(bulletTrailN, attackPoint.position, attackPoint.rotation);
+        Transform trail = Instantiate(bulletTrailN, attackPoint.position, attackPoint.rotation);
         // Copies this object's scale so a mirrored character fires a mirrored trail.
-        g.localScale = transform.localScale;
+        trail.localScale = transform.localScale;
     }
 
     IEnumerator Effect2(float time)
     {
         yield return new WaitForSeconds(time);
-        Transform g = Instantiate(forceCTrail, attackPoint.position, attackPoint.rotation);
-        g.localScale = transform.localScale;
+        Transform trail = Instantiate(forceCTrail, attackPoint.position, attackPoint.rotation);
+        trail.localScale = transform.localScale;
     }
 }

@@ -23,7 +23,7 @@ public class MainControl : MonoBehaviour
 	private bool m_jumpOut;
 	private bool m_combatIdle = false;
 	private bool m_isDead = false;
-	private int m_jumpD;
+	private int m_jumpsLeft;
 	public int m_maxJump = 2;
 	private bool m_IamFlying;
 	public int side;
@@ -58,7 +58,7 @@ public class MainControl : MonoBehaviour
 			m_grounded = true;
 			// Refills jumps only on the frame the sensor first reports ground, so with m_maxJump 2
 			// the player gets one ground jump plus one air jump.
-			m_jumpD = m_maxJump;
+			m_jumpsLeft = m_maxJump;
 			
 			
 		}
@@ -111,7 +111,7 @@ public class MainControl : MonoBehaviour
 		}
 
 		//Jump
-		if (Input.GetButtonDown("Jump") && m_jumpD > 0 && !wallGrab)
+		if (Input.GetButtonDown("Jump") && m_jumpsLeft > 0 && !wallGrab)
 		{
 			//Go up
 			m_jump = true;
@@ -191,7 +191,7 @@ public class MainControl : MonoBehaviour
 				m_animator.SetTrigger("Jump");
 				m_animator.SetBool("Land", false);
 				m_body2d.velocity = new Vector2(m_body2d.velocity.x,m_jumpForce);
-				m_jumpD -= 1;
+				m_jumpsLeft -= 1;
 			}
 
 			if(m_jumpOut)
@@ -202,7 +202,7 @@ public class MainControl : MonoBehaviour
 				Vector2 wallDir = collision.onRightWall ? Vector2.left : Vector2.right;
 				m_body2d.velocity = new Vector2(wallDir.x * m_jumpForce, m_jumpForce);
 				Debug.Log("WallDir =" + wallDir);
-				m_jumpD -= 1;
+				m_jumpsLeft -= 1;
 				
             }
 

@@ -14,15 +14,15 @@ public class SceneLoader : MonoBehaviour
         StartCoroutine(Fadein());
     }
 
-    public void LoadScene(string value)
+    public void LoadScene(string sceneName)
     {
-        StartCoroutine(Fade(value));
+        StartCoroutine(Fade(sceneName));
     }
 
     /// <summary>
     /// Fades alpha from 0 to 1 over one second, then loads the named scene.
     /// </summary>
-    IEnumerator Fade(string value)
+    IEnumerator Fade(string sceneName)
     {
         float duration = 1f;
         float timeduration = 0f;
@@ -36,7 +36,7 @@ public class SceneLoader : MonoBehaviour
 
         // Frame steps can stop short of 1, so alpha is pinned to full black before loading.
         fader.color = new Color(0, 0, 0, 1);
-        SceneManager.LoadScene(value);
+        SceneManager.LoadScene(sceneName);
         //Load the new scene
     }
 

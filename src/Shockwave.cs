@@ -4,8 +4,8 @@ public class Shockwave : MonoBehaviour
 {
     public float _accSpeed = 1f;
     public float _maxSpeed;
-    private int _basedSpeed;
-    private float _startSpeed;
+    private int _direction;
+    private float _currentSpeed;
 
     /// <summary>
     /// direction mirrors the sprite and sets the travel sign, 1 right or -1 left; the object
@@ -14,22 +14,22 @@ public class Shockwave : MonoBehaviour
     public void shootImpact(int direction = 1, float duration = 1.0f)
     {
         transform.localScale = new Vector3(direction, 1, 1);
-        _basedSpeed = direction;
+        _direction = direction;
         Destroy(gameObject, duration);
     }
 
     private void Update()
     {
         // Speed ramps up by _accSpeed per second until capped at _maxSpeed.
-        if (_startSpeed < _maxSpeed)
+        if (_currentSpeed < _maxSpeed)
         {
-            _startSpeed = _startSpeed + Time.deltaTime * _accSpeed;
+            _currentSpeed = _currentSpeed + Time.deltaTime * _accSpeed;
         }
         else
         {
-            _startSpeed = _maxSpeed;
+            _currentSpeed = _maxSpeed;
         }
-        transform.Translate(new Vector3(_startSpeed * _basedSpeed * Time.deltaTime, 0, 0));
+        transform.Translate(new Vector3(_currentSpeed * _direction * Time.deltaTime, 0, 0));
     }
 
     /// <summary>

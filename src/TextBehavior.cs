@@ -70,11 +70,11 @@ public class TextBehavior : MonoBehaviour
             case SpeakType.WordByWord:
                 // Splitting on spaces and adding one back per word leaves a trailing space after
                 // the last word.
-                string[] test = message.Split(new char[] { ' ' });
+                string[] words = message.Split(new char[] { ' ' });
 
-                foreach (string c in test)
+                foreach (string word in words)
                 {
-                    messagetext.Add(c + " ");
+                    messagetext.Add(word + " ");
                 }
 
                 break;
@@ -124,7 +124,7 @@ public class TextBehavior : MonoBehaviour
 
         for (int i = 0; i < message.Length; i++)
         {
-            string k = message[i].ToString();
+            string piece = message[i].ToString();
 
             if (i + 1 < message.Length)
             {
@@ -145,7 +145,7 @@ public class TextBehavior : MonoBehaviour
                             value = false;
                         }
                         i++;
-                        k += message[i].ToString();
+                        piece += message[i].ToString();
                     }
                 }
                 if (i + 2 < message.Length && message[i + 1] == '<' && message[i + 2] == '/')
@@ -159,11 +159,11 @@ public class TextBehavior : MonoBehaviour
                         {
                             value = false;
                         }
-                        k += message[i].ToString();
+                        piece += message[i].ToString();
                     }
                 }
             }
-            msgList.Add(k);
+            msgList.Add(piece);
         }
         return msgList;
     }
