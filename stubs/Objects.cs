@@ -145,8 +145,13 @@ namespace UnityEngine
             get => up is null ? local : up.position + new Vector3(local.x * up.localScale.x, local.y * up.localScale.y, local.z * up.localScale.z);
             set
             {
-                Vector3 d = up is null ? value : value - up.position;
-                local = up is null ? d : new Vector3(d.x / up.localScale.x, d.y / up.localScale.y, d.z / up.localScale.z);
+                if (up is null)
+                {
+                    local = value;
+                    return;
+                }
+                Vector3 d = value - up.position;
+                local = new Vector3(d.x / up.localScale.x, d.y / up.localScale.y, d.z / up.localScale.z);
             }
         }
 
