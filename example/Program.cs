@@ -53,7 +53,10 @@ public static class Program
             if (pair.Length == 1)
                 Input.held.Add(word);
             else if (pair[0] == "mouse")
-                Input.mousePosition = new Vector3(float.Parse(pair[1].Split(',')[0]), float.Parse(pair[1].Split(',')[1]), 0);
+            {
+                string[] xy = pair[1].Split(',');
+                Input.mousePosition = new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0);
+            }
             else
                 Input.axes[pair[0]] = float.Parse(pair[1]);
         }
